@@ -1,0 +1,74 @@
+using System.Collections;
+using BepInEx;
+using BepInEx.Unity.IL2CPP;
+using GTFO.API;
+using LevelGeneration;
+using UnityEngine;
+using BepInEx.Logging;
+using BepInEx.Unity.IL2CPP.Hook;
+using BepInEx.Unity.IL2CPP.Utils.Collections;
+
+namespace MadnessLights;
+
+[BepInPlugin("MadnessLights", "MadnessLights", "0.0.1")]
+[BepInDependency("dev.gtfomodding.gtfo-api", BepInDependency.DependencyFlags.HardDependency)]
+public class Plugin : BasePlugin {
+    private class MadnessLights : MonoBehaviour {
+        public bool _valot;
+        public ManualLogSource Log;
+
+        public void Initialize() {
+            foreach (var light in FindObjectsOfType<LG_Light>()) {
+                CoroutineManager.StartCoroutine(SetLightIntensity(light).WrapToIl2Cpp(), null);
+            }
+        }
+        
+        void Start() {
+            Log.LogInfo($"Plugin is loaded!");
+        }
+        
+        void Update() {
+            if (Input.GetKeyDown(KeyCode.Alpha8))
+            {
+                _valot = !_valot;
+                Log.LogInfo("flashing lights manual activation: " + (_valot ? "enabled" : "disabled"));
+            }
+        }
+        
+        IEnumerator SetLightIntensity(LG_Light obj) {
+            var flag = true;
+            var intensity = 0.02f;
+            obj.GetInstanceID();
+            var intensityBefore = obj.m_intensity;
+            var colorBefore = obj.m_color;
+            var newColor = Color.red;
+            while (_valot | WorldEventManager.GetCondition(16)) {
+                obj.ChangeColor(newColor);
+                if (intensity > 0.1f && flag) {
+                    flag = false;
+                    intensity = 0.09f;
+                }
+                if (intensity < 0.01f && !flag) {
+                    flag = true;
+                }
+                if (flag) {
+                    intensity += 0.003f;
+                }
+                if (!flag) {
+                    intensity -= 0.003f;
+                }
+                obj.ChangeIntensity(intensity);
+                yield return new WaitForSeconds(0.04f);
+            }
+            obj.ChangeColor(colorBefore);
+            obj.ChangeIntensity(intensityBefore);
+            yield return new WaitForSeconds(0.5f);
+        }
+    }
+    
+    public override void Load() {
+        var test = AddComponent<MadnessLights>();
+        EventAPI.OnExpeditionStarted += test.Initialize;
+        test.Log = Log;
+    }
+}
