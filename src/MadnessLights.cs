@@ -63,6 +63,7 @@ public class Plugin : BasePlugin {
             obj.ChangeColor(colorBefore);
             obj.ChangeIntensity(intensityBefore);
             yield return new WaitForSeconds(0.5f);
+            CoroutineManager.StartCoroutine(SetLightIntensity(obj).WrapToIl2Cpp(), null);
         }
     }
     

@@ -1,8 +1,5 @@
 // Stand-in for GTFO running BepInEx: just what MadnessLights calls of Unity, BepInEx, GTFO-API and the game.
-using System;
 using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using GTFO.API;
 using LevelGeneration;
@@ -33,7 +30,7 @@ foreach (var step in args) {
 
 void Call(string name) {
     foreach (var behaviour in MonoBehaviour.FindObjectsOfType<MonoBehaviour>()) {
-        behaviour.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, null);
+        behaviour.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(behaviour, null);
     }
 }
 
@@ -52,7 +49,7 @@ namespace UnityEngine {
         public static List<Object> Objects = new();
         public Object() => Objects.Add(this);
         public static T[] FindObjectsOfType<T>() => Objects.OfType<T>().ToArray();
-        public int GetInstanceID() => Objects.IndexOf(this);
+        public int GetInstanceID() => GetHashCode();
     }
     public class MonoBehaviour : Object;
     public enum KeyCode { Alpha8 }
