@@ -5,7 +5,6 @@ using GTFO.API;
 using LevelGeneration;
 using UnityEngine;
 using BepInEx.Logging;
-using BepInEx.Unity.IL2CPP.Hook;
 using BepInEx.Unity.IL2CPP.Utils.Collections;
 
 namespace MadnessLights;

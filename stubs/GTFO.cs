@@ -99,9 +99,6 @@ namespace BepInEx.Unity.IL2CPP {
     }
 }
 
-namespace BepInEx.Unity.IL2CPP.Hook {
-}
-
 namespace BepInEx.Unity.IL2CPP.Utils.Collections {
     public static class CollectionExtensions {
         public static IEnumerator WrapToIl2Cpp(this IEnumerator routine) => routine;
