@@ -37,7 +37,6 @@ public class Plugin : BasePlugin {
         IEnumerator SetLightIntensity(LG_Light obj) {
             var flag = true;
             var intensity = 0.02f;
-            obj.GetInstanceID();
             var intensityBefore = obj.m_intensity;
             var colorBefore = obj.m_color;
             var newColor = Color.red;

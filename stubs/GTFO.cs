@@ -49,7 +49,6 @@ namespace UnityEngine {
         public static List<Object> Objects = new();
         public Object() => Objects.Add(this);
         public static T[] FindObjectsOfType<T>() => Objects.OfType<T>().ToArray();
-        public int GetInstanceID() => GetHashCode();
     }
     public class MonoBehaviour : Object;
     public enum KeyCode { Alpha8 }
