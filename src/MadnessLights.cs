@@ -23,7 +23,7 @@ public class Plugin : BasePlugin {
         }
         
         void Start() {
-            Log.LogInfo($"Plugin is loaded!");
+            Log.LogInfo("Plugin is loaded!");
         }
         
         void Update() {
@@ -39,9 +39,8 @@ public class Plugin : BasePlugin {
             var intensity = 0.02f;
             var intensityBefore = obj.m_intensity;
             var colorBefore = obj.m_color;
-            var newColor = Color.red;
             while (_valot | WorldEventManager.GetCondition(16)) {
-                obj.ChangeColor(newColor);
+                obj.ChangeColor(Color.red);
                 if (intensity > 0.1f && flag) {
                     flag = false;
                     intensity = 0.09f;
