@@ -13,7 +13,7 @@ namespace MadnessLights;
 [BepInDependency("dev.gtfomodding.gtfo-api", BepInDependency.DependencyFlags.HardDependency)]
 public class Plugin : BasePlugin {
     private class MadnessLights : MonoBehaviour {
-        public bool _valot;
+        public bool _manualActivation;
         public ManualLogSource Log;
 
         public void Initialize() {
@@ -29,8 +29,8 @@ public class Plugin : BasePlugin {
         void Update() {
             if (Input.GetKeyDown(KeyCode.Alpha8))
             {
-                _valot = !_valot;
-                Log.LogInfo("flashing lights manual activation: " + (_valot ? "enabled" : "disabled"));
+                _manualActivation = !_manualActivation;
+                Log.LogInfo("flashing lights manual activation: " + (_manualActivation ? "enabled" : "disabled"));
             }
         }
         
@@ -39,7 +39,7 @@ public class Plugin : BasePlugin {
             var intensity = 0.02f;
             var intensityBefore = obj.m_intensity;
             var colorBefore = obj.m_color;
-            while (_valot | WorldEventManager.GetCondition(16)) {
+            while (_manualActivation | WorldEventManager.GetCondition(16)) {
                 obj.ChangeColor(Color.red);
                 if (intensity > 0.1f && flag) {
                     flag = false;
