@@ -34,39 +34,39 @@ public class Plugin : BasePlugin {
             }
         }
         
-        IEnumerator SetLightIntensity(LG_Light obj) {
-            var flag = true;
+        IEnumerator SetLightIntensity(LG_Light light) {
+            var rising = true;
             var intensity = 0.02f;
-            var intensityBefore = obj.m_intensity;
-            var colorBefore = obj.m_color;
+            var intensityBefore = light.m_intensity;
+            var colorBefore = light.m_color;
             while (_manualActivation | WorldEventManager.GetCondition(16)) {
-                obj.ChangeColor(Color.red);
-                if (intensity > 0.1f && flag) {
-                    flag = false;
+                light.ChangeColor(Color.red);
+                if (intensity > 0.1f && rising) {
+                    rising = false;
                     intensity = 0.09f;
                 }
-                if (intensity < 0.01f && !flag) {
-                    flag = true;
+                if (intensity < 0.01f && !rising) {
+                    rising = true;
                 }
-                if (flag) {
+                if (rising) {
                     intensity += 0.003f;
                 }
-                if (!flag) {
+                if (!rising) {
                     intensity -= 0.003f;
                 }
-                obj.ChangeIntensity(intensity);
+                light.ChangeIntensity(intensity);
                 yield return new WaitForSeconds(0.04f);
             }
-            obj.ChangeColor(colorBefore);
-            obj.ChangeIntensity(intensityBefore);
+            light.ChangeColor(colorBefore);
+            light.ChangeIntensity(intensityBefore);
             yield return new WaitForSeconds(0.5f);
-            CoroutineManager.StartCoroutine(SetLightIntensity(obj).WrapToIl2Cpp(), null);
+            CoroutineManager.StartCoroutine(SetLightIntensity(light).WrapToIl2Cpp(), null);
         }
     }
     
     public override void Load() {
-        var test = AddComponent<MadnessLights>();
-        EventAPI.OnExpeditionStarted += test.Initialize;
-        test.Log = Log;
+        var component = AddComponent<MadnessLights>();
+        EventAPI.OnExpeditionStarted += component.Initialize;
+        component.Log = Log;
     }
 }
